@@ -156,8 +156,8 @@ public class MobileCtrl : MonoBehaviour
 	void SetTexts ()
 	{
 
-		// Rank starts at 4th and moves up one for each unfinished rival that is behind on lap,
-		// waypoint, or distance to the next waypoint.
+		// Rank starts at 4th and moves up one for each unfinished rival that is behind on lap, or
+		// on the same lap behind on waypoint or distance to the next waypoint.
 		int rank = 4;
 
 		// Waypoint order is reversed on levels 6–15, so behind means a higher curWay there.
@@ -169,9 +169,9 @@ public class MobileCtrl : MonoBehaviour
 
 					if (item.curLap < drive.curLap && !item.isFinished) {
 						rank -= 1;
-					} else if (item.curWay < drive.curWay &&!item.isFinished) {
+					} else if (item.curLap == drive.curLap && item.curWay < drive.curWay &&!item.isFinished) {
 						rank -= 1;
-					} else if (item.curWay == drive.curWay && item.curWay != 0 && !item.isFinished && drive.nextway != null && Vector3.Distance (drive.transform.position, drive.nextway.transform.position) < Vector3.Distance (item.transform.position, item.nextway.transform.position)) {
+					} else if (item.curLap == drive.curLap && item.curWay == drive.curWay && item.curWay != 0 && !item.isFinished && drive.nextway != null && Vector3.Distance (drive.transform.position, drive.nextway.transform.position) < Vector3.Distance (item.transform.position, item.nextway.transform.position)) {
 						rank -= 1;
 					}
 					
@@ -185,9 +185,9 @@ public class MobileCtrl : MonoBehaviour
 
 					if (item.curLap < drive.curLap && !item.isFinished) {
 						rank -= 1;
-					}else if (item.curWay > drive.curWay && !item.isFinished) {
+					}else if (item.curLap == drive.curLap && item.curWay > drive.curWay && !item.isFinished) {
 						rank -= 1;
-					} else if (item.curWay == drive.curWay && !item.isFinished && drive.nextway != null && Vector3.Distance (drive.transform.position, drive.nextway.transform.position) < Vector3.Distance (item.transform.position, item.nextway.transform.position)) {
+					} else if (item.curLap == drive.curLap && item.curWay == drive.curWay && !item.isFinished && drive.nextway != null && Vector3.Distance (drive.transform.position, drive.nextway.transform.position) < Vector3.Distance (item.transform.position, item.nextway.transform.position)) {
 						rank -= 1;
 					}
 					
