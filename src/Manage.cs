@@ -96,9 +96,8 @@ public class Manage : MonoBehaviour {
 				ias.SetActive(false);
 			}
 
-			// The pause branch comes after the resume branch, so pressing Escape while paused
-			// resumes the game, then pauses it again in the same frame.
-			if(gui.activeSelf)
+			// Escape while paused resumes the game; only while racing does it pause.
+			else if(gui.activeSelf)
 			{
 				paused.SetActive(true);
 				Time.timeScale=0;

@@ -205,4 +205,66 @@ public class RaceTests
 		Run(0.2f);
 		Assert.Equal("3/4", Text("rank"));
 	}
+
+	static void AssertPaused(bool paused)
+	{
+		Assert.Equal(paused, O("paused").activeSelf);
+		Assert.Equal(paused ? 0 : 1, Time.timeScale);
+		Assert.Equal(!paused, O("gui").activeSelf);
+		Assert.Equal(paused, IAS.Instance.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void PauseByTouchOrEscapeAndResumeByContinueOrEscape()
+	{
+		O("gui").GetComponent<MobileCtrl>().isPC = false;
+		Input.touches = new[] { At("pause") };
+		Engine.Frame(0.02f);
+		AssertPaused(true);
+		Input.touches = new Touch[0];
+		Engine.Frame(0.02f);
+		Engine.Tap(O("continue"));
+		AssertPaused(false);
+		Escape();
+		AssertPaused(true);
+		Escape();
+		AssertPaused(false);
+	}
+
+	[Fact]
+	public void FinishingShowsTheFinishScreenAndUnlocksOnlyFromTheHighestOpenLevel()
+	{
+		Run(3.1f);
+		AdmobAd.Instance().asked.Clear();
+		Pass(Car(0), Enumerable.Range(0, 17).Select(i => i % 8).ToArray());
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(O("finish").activeSelf);
+		Assert.False(O("gui").activeSelf);
+		Assert.True(IAS.Instance.gameObject.activeSelf);
+		Assert.Equal("You finished " + Text("rank") + "!", Text("finish"));
+		Assert.Equal(new[] { "interstitial" }, AdmobAd.Instance().asked);
+		Assert.Equal(1, PlayerPrefs.GetInt("Unlock"));
+		ClickMap.unlocked = 3;
+		O("finish").SetActive(false);
+		O("finish").SetActive(true);
+		Assert.Equal(1, PlayerPrefs.GetInt("Unlock"));
+	}
+
+	[Theory]
+	[InlineData("retry", 3, "level_3", false)]
+	[InlineData("next", 3, "level_4", false)]
+	[InlineData("next", 20, "menu", true)]
+	[InlineData("menu button", 3, "menu", true)]
+	public void AfterTheRaceButtonsRetryGoOnOrGoToTheMenu(string button, int level, string scene, bool adsShown)
+	{
+		Manage.level = level;
+		O("finish").SetActive(true);
+		Time.timeScale = 0;
+		Engine.Tap(O(button));
+		Assert.False(O("finish").activeSelf);
+		Assert.Equal(1, Time.timeScale);
+		Engine.Frame(0.02f);
+		Assert.Equal(scene, Application.loadedLevelName);
+		Assert.Equal(adsShown, IAS.Instance.gameObject.activeSelf);
+	}
 }
