@@ -14,6 +14,12 @@ public static class Example
 		while (Application.loadedLevelName == "splash")
 			Engine.Frame(0.1f);
 		Say("splash: \"menu\" loaded at " + Time.time + " s");
+		PlayMenu();
+		Race();
+	}
+
+	static void PlayMenu()
+	{
 		Play(0.1f);
 		Say("menu: " + Label("sound") + ", ads panel shown: " + IAS.Instance.gameObject.activeSelf);
 		Tap("sound");
@@ -23,13 +29,21 @@ public static class Example
 		Tap("more games");
 		Say("more games tapped: opened " + Application.openedURL);
 		for (int i = 0; i < 8; i++)
-			Say("fly-through camera at " + Play(2));
+		{
+			Play(2);
+			Say("fly-through camera at " + scene["camera"].transform.position);
+		}
 		Tap("play");
 		Say("play tapped: map shown " + scene["maps"].activeSelf + ", menu shown " + scene["menu"].activeSelf);
 		Tap("map 2");
 		Say("locked map 2 tapped: still in \"" + Application.loadedLevelName + "\"");
 		Tap("map 1");
 		Say("map 1 tapped: \"" + Application.loadedLevelName + "\" loaded, ads panel shown: " + IAS.Instance.gameObject.activeSelf);
+	}
+
+	// The example's hands hold the throttle and steer, through the "Horizontal" and "Vertical" axes.
+	static void Race()
+	{
 		var count = scene["count"];
 		for (string shown = ""; count.activeSelf; Engine.Frame(0.02f))
 			if (count.GetComponent<TextMesh>().text != shown)
@@ -74,12 +88,11 @@ public static class Example
 		Play(0.5f);
 	}
 
-	// Plays frames of 0.02 s for the given seconds; returns where the camera is then.
-	static Vector3 Play(float seconds)
+	// Plays frames of 0.02 s for the given seconds.
+	static void Play(float seconds)
 	{
 		for (float t = 0; t < seconds - 0.001f; t += 0.02f)
 			Engine.Frame(0.02f);
-		return scene.ContainsKey("camera") ? scene["camera"].transform.position : Vector3.zero;
 	}
 
 	// The player's hands: full throttle, steering toward the next waypoint.

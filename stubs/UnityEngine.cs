@@ -16,7 +16,6 @@ public struct Vector3 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 	public static Vector3 zero => new Vector3(0, 0, 0);
-	public static Vector3 up => new Vector3(0, 1, 0);
 	public static Vector3 down => new Vector3(0, -1, 0);
 	public static Vector3 forward => new Vector3(0, 0, 1);
 	public static Vector3 right => new Vector3(1, 0, 0);
@@ -44,7 +43,7 @@ public struct Quaternion {
 	}
 	// Unity's order: z first, then x, then y.
 	public static Quaternion Euler(float x, float y, float z) => Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
-	// Up is Vector3.up, so there is no roll.
+	// Up is the world up, so there is no roll.
 	public static Quaternion LookRotation(Vector3 f) {
 		f = f.normalized;
 		return Euler((float)(-Math.Asin(f.y) * 180 / Math.PI), (float)(Math.Atan2(f.x, f.z) * 180 / Math.PI), 0);
