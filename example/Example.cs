@@ -89,7 +89,7 @@ public static class Example
 	}
 
 	// Plays frames of 0.02 s for the given seconds.
-	static void Play(float seconds)
+	public static void Play(float seconds)
 	{
 		for (float t = 0; t < seconds - 0.001f; t += 0.02f)
 			Engine.Frame(0.02f);

@@ -11,12 +11,6 @@ public class RaceTests
 
 	static string Text(string name) => O(name).GetComponent<TextMesh>().text;
 
-	static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.02f)
-			Engine.Frame(0.02f);
-	}
-
 	static Touch At(string button)
 	{
 		Vector3 p = O(button).transform.position - O("camera").transform.position;
@@ -77,16 +71,16 @@ public class RaceTests
 		Engine.Frame(0.1f);
 		Assert.Equal(0.2f, Car(0).ver, 3);
 		Assert.Equal(0.2f, Car(0).hor, 3);
-		Run(1);
+		Example.Play(1);
 		Assert.Equal(1, Car(0).ver);
 		Assert.Equal(1, Car(0).hor);
 		Input.touches = new Touch[0];
 		Engine.Frame(0.1f);
 		Assert.Equal(0.8f, Car(0).ver, 3);
-		Run(1);
+		Example.Play(1);
 		Assert.Equal(0, Car(0).ver);
 		Input.touches = new[] { At("brake"), At("left") };
-		Run(1);
+		Example.Play(1);
 		Assert.Equal(-1, Car(0).ver);
 		Assert.Equal(-1, Car(0).hor);
 		hud.isPC = true;
@@ -100,32 +94,32 @@ public class RaceTests
 	[Fact]
 	public void ThrottleDrivesTheCarUpToMaxSpeedLettingGoStopsItAndBrakingReverses()
 	{
-		Run(3.1f);
+		Example.Play(3.1f);
 		var car = Car(0);
 		Input.axes["Vertical"] = 1;
-		Run(6);
+		Example.Play(6);
 		Assert.True(car.transform.position.z > 40);
 		Assert.InRange(car.curSpeed, 44, 45.5f);
 		Assert.InRange(car.engine.pitch, 0.59f, 0.61f);
 		Input.axes["Vertical"] = 0;
-		Run(6);
+		Example.Play(6);
 		Assert.Equal(0, car.rigidbody.velocity.magnitude);
 		float z = car.transform.position.z;
 		Input.axes["Vertical"] = -1;
-		Run(1);
+		Example.Play(1);
 		Assert.True(car.transform.position.z < z - 1);
 	}
 
 	[Fact]
 	public void SlidingSoundsAndLeavesTrailsHitsCrashUnlessTerrainAndAirborneCarsArePushedDown()
 	{
-		Run(3.1f);
+		Example.Play(3.1f);
 		var car = Car(0);
 		Input.axes["Vertical"] = 1;
-		Run(3);
+		Example.Play(3);
 		float speed = car.rigidbody.velocity.magnitude;
 		Input.keys.Add(KeyCode.Space);
-		Run(0.2f);
+		Example.Play(0.2f);
 		Assert.True(car.rigidbody.velocity.magnitude < speed - 2);
 		Assert.True(car.slip.isPlaying);
 		Assert.True(car.slipFx[0].GetComponent<ParticleEmitter>().emit);
@@ -137,7 +131,7 @@ public class RaceTests
 		Assert.True(car.hited.isPlaying);
 		car.frontWheels[0].GetComponent<WheelCollider>().isGrounded = false;
 		Input.keys.Add(KeyCode.Space);
-		Run(0.1f);
+		Example.Play(0.1f);
 		Assert.True(car.rigidbody.velocity.y < -1);
 		Assert.False(car.slipFx[0].GetComponent<ParticleEmitter>().emit);
 	}
@@ -145,14 +139,14 @@ public class RaceTests
 	[Fact]
 	public void AiCarsDriveOnToTheirNextWaypointWithTheirOwnDriftDamping()
 	{
-		Run(11);
+		Example.Play(11);
 		Assert.All(Enumerable.Range(1, 3).Select(Car), d => Assert.True(d.curWay >= 2 && d.sleepFactor >= 0.5f && d.sleepFactor <= 1.5f));
 	}
 
 	[Fact]
 	public void WaypointsCountInOrderAndTheSecondLapFinishes()
 	{
-		Run(3.1f);
+		Example.Play(3.1f);
 		var car = Car(0);
 		Pass(car, 2);
 		Assert.Null(car.map);
@@ -173,7 +167,7 @@ public class RaceTests
 	public void OnLevelsSixToFifteenTheWaypointsCountDown()
 	{
 		Manage.level = 6;
-		Run(3.1f);
+		Example.Play(3.1f);
 		var car = Car(0);
 		Pass(car, 0, 1);
 		Assert.Equal(7, car.curWay);
@@ -195,14 +189,14 @@ public class RaceTests
 			Car(0).curWay = Car(3).curWay = 3;
 			Car(1).curWay = Car(2).curWay = behind;
 			Car(2).curLap = 2;
-			Run(0.6f);
+			Example.Play(0.6f);
 			Assert.Equal("2/4", Text("rank"));
 			Assert.Equal("2/4", O("rank shadow").GetComponent<TextMesh>().text);
 			Assert.Equal("1/2", O("lap shadow").GetComponent<TextMesh>().text);
 		}
 		Car(1).curLap = 0;
 		Car(1).isFinished = true;
-		Run(0.2f);
+		Example.Play(0.2f);
 		Assert.Equal("3/4", Text("rank"));
 	}
 
@@ -234,7 +228,7 @@ public class RaceTests
 	[Fact]
 	public void FinishingShowsTheFinishScreenAndUnlocksOnlyFromTheHighestOpenLevel()
 	{
-		Run(3.1f);
+		Example.Play(3.1f);
 		AdmobAd.Instance().asked.Clear();
 		Pass(Car(0), Enumerable.Range(0, 17).Select(i => i % 8).ToArray());
 		Assert.Equal(0, Time.timeScale);
