@@ -214,8 +214,7 @@ public class Drive : MonoBehaviour
 			else
 			{
 				for (int i=0; i<trails.Length; i++) {
-					GameObject cln=UnityEngine.Object.Instantiate (trails[i].gameObject,trails[i].position,trails[i].rotation) as GameObject; 
-					clone[i]=cln;
+					clone[i]=UnityEngine.Object.Instantiate (trails[i].gameObject,trails[i].position,trails[i].rotation) as GameObject;
 					clone [i].SetActive (true);
 				}
 
