@@ -13,9 +13,9 @@ public class FlyCam : MonoBehaviour
 		{
 			// The target is taken in this object's local space, so its magnitude is the distance
 			// to the waypoint used for the arrival test below.
-			var relativePoint = transform.InverseTransformPoint(new Vector3(WaypointCam.waypoints[currentWaypoint].position.x,WaypointCam.waypoints[currentWaypoint].position.y,WaypointCam.waypoints[currentWaypoint].position.z));
+			var relativePoint = transform.InverseTransformPoint(WaypointCam.waypoints[currentWaypoint].position);
 			
-			var lookPos = new Vector3(WaypointCam.waypoints[currentWaypoint].position.x,WaypointCam.waypoints[currentWaypoint].position.y,WaypointCam.waypoints[currentWaypoint].position.z) - transform.position;
+			var lookPos = WaypointCam.waypoints[currentWaypoint].position - transform.position;
 			var rotation = Quaternion.LookRotation(lookPos);
 			
 			// The camera turns gradually toward the target and always moves along its own forward
